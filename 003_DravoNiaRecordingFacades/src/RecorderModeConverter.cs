@@ -1,0 +1,20 @@
+using System;
+
+namespace DravoNia.Recording.Facades
+{
+    public static class RecorderModeConverter
+    {
+        /// <summary>
+        /// Unmatched indices fall back to back-buffer mode.
+        /// </summary>
+        public static RecorderMode PresetAt(int presetIndex)
+        {
+            foreach (RecorderMode presetFps in Enum.GetValues(typeof(RecorderMode)))
+            {
+                if (((int) presetFps) == presetIndex)
+                    return presetFps;
+            }
+            return RecorderMode.GrabBackBuffer;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace DravoNia.Recording {
+	using System;
+	using System.Runtime.Serialization;
+
+	[Serializable()]
+	public class BackBufferRecordingServiceException : Exception {
+		public BackBufferRecordingServiceException(String message)
+		: base(message) {
+			return;
+		}
+
+		public BackBufferRecordingServiceException(String message, Exception inner)
+		: base(message, inner) {
+			return;
+		}
+
+		/// <summary>
+		/// Rebuilds the exception during deserialization so it can cross serialization boundaries.
+		/// </summary>
+		protected BackBufferRecordingServiceException(SerializationInfo info, StreamingContext context)
+		: base(info, context) {
+			return;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace DravoNia.Recording.Applications
+{
+	/// <summary>
+	/// Auto or Explicit targeting.
+	/// </summary>
+	public enum TargetMode
+	{
+		Auto,
+		Explicit
+	}
+}
