@@ -8,6 +8,7 @@ using DravoNia.Utils.Desktop;
 using DravoNia.Utils.Interop;
 using log4net;
 using DravoNia.Recording.Clients;
+using ProcessorArchitecture = DravoNia.Utils.Desktop.ProcessorArchitecture;
 
 namespace DravoNia.Recording.Facades
 {

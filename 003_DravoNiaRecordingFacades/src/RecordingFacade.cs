@@ -11,24 +11,6 @@ using DravoNia.Utils.Interop;
 
 namespace DravoNia.Recording.Facades
 {
-    public enum RecorderMode
-    {
-        /// <summary>
-        ///     フレームバッファ録画
-        /// </summary>
-        GrabBackBuffer,
-
-        /// <summary>
-        ///     ウィンドウ録画
-        /// </summary>
-        WindowShot,
-
-        /// <summary>
-        ///     スクリーン録画
-        /// </summary>
-        ScreenShot
-    }
-
     /// <summary>
     /// Chooses among three recorders by mode, tracks the selected window's process, and raises
     /// target and recording events.

@@ -14,7 +14,7 @@ namespace DravoNia.Recording.Core
 		#region constants and fields
 		private IntPtr _recorder;
 
-		private static readonly IntPtr ModuleHandle;
+		internal static readonly IntPtr ModuleHandle;
 		private static readonly DravoNiaRecCreateWindowRecorderDelegate DravoNiaRecCreateWindowRecorder;
 		private static readonly DravoNiaRecReleaseWindowRecorderDelegate DravoNiaRecReleaseWindowRecorder;
 		private static readonly DravoNiaRecRunWindowRecorderDelegate DravoNiaRecRunWindowRecorder;
@@ -135,7 +135,7 @@ namespace DravoNia.Recording.Core
 			{
 				case ProcessorArchitecture.X86:
 					return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"x86\loilorec.dll");
-				case ProcessorArchitecture.Amd64:
+				case ProcessorArchitecture.X64:
 					return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"x64\loilorec.dll");
 				// Any other architecture has no native build beside the app, so loading is
 				// refused.
@@ -144,7 +144,7 @@ namespace DravoNia.Recording.Core
 			}
 		}
 
-		private static Delegate GetFunctionDelegate(IntPtr moduleHandle, string procName, Type delegateType)
+		internal static Delegate GetFunctionDelegate(IntPtr moduleHandle, string procName, Type delegateType)
 		{
 			var ptr = Kernel32.GetProcAddress(moduleHandle, procName);
 			// A zero address means the loaded module lacks this export, so it is treated as an

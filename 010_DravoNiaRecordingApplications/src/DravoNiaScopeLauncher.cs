@@ -16,7 +16,7 @@ namespace DravoNia.Recording.Applications
 		{
 			// A 64-bit process reads the Wow6432Node view, which holds the uninstall entries of
 			// 32-bit programs.
-			var registryPath = (ProcessProcessorArchitecture.Current == DravoNia.Utils.Desktop.ProcessorArchitecture.Amd64)
+			var registryPath = (ProcessProcessorArchitecture.Current == DravoNia.Utils.Desktop.ProcessorArchitecture.X64)
 				? @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall"
 				: @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
 

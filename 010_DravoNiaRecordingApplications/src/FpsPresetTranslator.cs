@@ -13,35 +13,35 @@ namespace DravoNia.Recording.Applications
 			switch (preset)
 			{
 
-				case FpsPreset.SixtyFps:
+				case FpsPreset._60:
 					return "60";
-				case FpsPreset.FiftyNineDotNineFourZeroFps:
+				case FpsPreset._59_940:
 					return "59.940";
-				case FpsPreset.FiftyFps:
+				case FpsPreset._50:
 					return "50";
 
-				case FpsPreset.ThirtyFps:
+				case FpsPreset._30:
 					return "30";
-				case FpsPreset.TwentyNineDotNineSevenZeroFps:
+				case FpsPreset._29_970:
 					return "29.970";
-				case FpsPreset.TwentyFiveFps:
+				case FpsPreset._25:
 					return "25";
 
-				case FpsPreset.TwentyFourFps:
+				case FpsPreset._24:
 					return "24";
-				case FpsPreset.TwentyThreeDotNineSevenSixFps:
+				case FpsPreset._23_976:
 					return "23.976";
-				case FpsPreset.FifteenFps:
+				case FpsPreset._15:
 					return "15";
 
-				case FpsPreset.TwelveFps:
+				case FpsPreset._12:
 					return "12";
-				case FpsPreset.TenFps:
+				case FpsPreset._10:
 					return "10";
-				case FpsPreset.FiveFps:
+				case FpsPreset._5:
 					return "5";
 
-				case FpsPreset.OneFps:
+				case FpsPreset._1:
 					return "1";
 				default:
 					return "Unknown";

@@ -260,7 +260,7 @@ namespace DravoNia.Recording.Applications {
       // Processes on the force list are always recorded in Window mode. All others use the
       // facade's own mode choice.
       if (ForceWindowModeTargetList.Contains(id.ProcessName)) {
-        _recordingFacade.SetTarget(id, RecorderMode.Window);
+        _recordingFacade.SetTarget(id, RecorderMode.ScreenShot);
       }
       else {
         _recordingFacade.SetTarget(id);

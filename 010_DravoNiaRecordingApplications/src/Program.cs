@@ -139,7 +139,7 @@ namespace DravoNia.Recording.Applications
 
 				logger.InfoFormat("[Application startup.]{0}{1}",
 					ProcessProcessorArchitecture.Current,
-					Advapi32.GetTokenElevationType() == Advapi32.TOKEN_ELEVATION_TYPE.Full ? "(Administorator)" : String.Empty
+					Advapi32.GetTokenElevationType() == Advapi32.TOKEN_ELEVATION_TYPE.TokenElevationTypeFull ? "(Administorator)" : String.Empty
 				);
 
 				try

@@ -20,13 +20,13 @@ namespace DravoNia.Recording.Applications {
         #region Methods
         public static string RecorderModeToString(this RecorderMode mode) {
             switch (mode) {
-                case RecorderMode.Direct3D: {
+                case RecorderMode.GrabBackBuffer: {
                         return Resources.RecorderModeTranslator_RecorderModeToString_DirectX_OpenGL;
                     }
-                case RecorderMode.Target: {
+                case RecorderMode.WindowShot: {
                         return Resources.RecorderModeTranslator_RecorderModeToString_WindowOnlyTarget;
                     }
-                case RecorderMode.Window: {
+                case RecorderMode.ScreenShot: {
                         return Resources.RecorderModeTranslator_RecorderModeToString_Window;
                     }
                 default: {
@@ -41,7 +41,7 @@ namespace DravoNia.Recording.Applications {
     public static class ResolutionPresetTranslator {
         #region Methods
         /// <summary>
-        /// Only Original is localized. The rest are fixed labels, e.g. x720 gives "720p（1280x720）".
+        /// Only Original is localized. The rest are fixed labels, e.g. _1280x_720 gives "720p（1280x720）".
         /// Unlike RecorderModeToString, unknown values return "Unknown" instead of throwing.
         /// </summary>
         public static string PresetToString(this ResolutionPreset preset) {
@@ -49,16 +49,16 @@ namespace DravoNia.Recording.Applications {
                 case ResolutionPreset.Original: {
                         return Resources.ResolutionPresetTranslator_PresetToString_Original;
                     }
-                case ResolutionPreset.x1080: {
+                case ResolutionPreset._1920x1080: {
                         return "1080p（1920x1080）";
                     }
-                case ResolutionPreset.x720: {
+                case ResolutionPreset._1280x_720: {
                         return "720p（1280x720）";
                     }
-                case ResolutionPreset.x480: {
+                case ResolutionPreset.__854x_480: {
                         return "480p（854x480）";
                     }
-                case ResolutionPreset.x360: {
+                case ResolutionPreset.__640x_360: {
                         return "360p（640x360）";
                     }
                 default:

@@ -87,7 +87,7 @@ namespace DravoNia.Recording.Applications
 			{
 				_log.Error(e.Exception);
 
-				MessageWindow.Show(this, Resources.YoutubeUploadSettingsWindow__loginTaskRunner_RunCompleted_Failed);
+				MessageWindow.Show(this, Properties.Resources.YoutubeUploadSettingsWindow__loginTaskRunner_RunCompleted_Failed);
 
 				try
 				{
@@ -141,7 +141,7 @@ namespace DravoNia.Recording.Applications
 			IProgressiveTask<IList<YoutubeCategory>> task = _serviceClient.CreateListCategoriesTask(Thread.CurrentThread.CurrentUICulture);
 			_categoryListTaskRunner.RunAsync(task);
 
-			string name = string.Format(Resources.YoutubeUploadSettingsWindow__UserNameFormat, Account.FirstName, Account.LastName);
+			string name = string.Format(Properties.Resources.YoutubeUploadSettingsWindow__UserNameFormat, Account.FirstName, Account.LastName);
 
 			TextBlockUser.Text = name;
 		}
@@ -152,7 +152,7 @@ namespace DravoNia.Recording.Applications
 			{
 				// A blank or whitespace-only title falls back to the default title; otherwise the
 				// text is kept untrimmed.
-				string title = string.IsNullOrEmpty(TextBoxTitle.Text.Trim()) ? Resources.YoutubeUploadSettingsWindow__categoryListTask_RunCompleted_DefaultYoutubeUploadTitle : TextBoxTitle.Text;
+				string title = string.IsNullOrEmpty(TextBoxTitle.Text.Trim()) ? Properties.Resources.YoutubeUploadSettingsWindow__categoryListTask_RunCompleted_DefaultYoutubeUploadTitle : TextBoxTitle.Text;
 				string description = TextBoxDesctiption.Text;
 				// Splits on commas with no trimming, so "a, b" gives "a" and " b", and an empty
 				// box gives one empty tag.
@@ -212,8 +212,8 @@ namespace DravoNia.Recording.Applications
 			ComboBoxCategory.DataContext = _categories;
 
 			YoutubeMetadata = new YoutubeMetadata(
-				Resources.YoutubeUploadSettingsWindow__categoryListTask_RunCompleted_DefaultYoutubeUploadTitle,
-				Resources.YoutubeUploadSettingsWindow__categoryListTask_RunCompleted_DefaultYoutubeUploadDescription,
+				Properties.Resources.YoutubeUploadSettingsWindow__categoryListTask_RunCompleted_DefaultYoutubeUploadTitle,
+				Properties.Resources.YoutubeUploadSettingsWindow__categoryListTask_RunCompleted_DefaultYoutubeUploadDescription,
 				new[] { "DravoNia" }, "Games",
 				YoutubePrivacy.Private);
 

@@ -36,11 +36,11 @@ namespace DravoNia.Recording.Applications
             if (e.Exception != null)
             {
                 _log.Error(e.Exception);
-                MessageWindow.Show(this, Resources.YoutubeUploadWindow__uploader_RunCompleted_Upload_to_Youtube_has_failed);
+                MessageWindow.Show(this, Properties.Resources.YoutubeUploadWindow__uploader_RunCompleted_Upload_to_Youtube_has_failed);
             }
             else if (!e.IsCancelled)
             {
-                MessageWindow.Show(this, Resources.YoutubeUploadWindow__uploader_RunCompleted_UploadingCompleted);
+                MessageWindow.Show(this, Properties.Resources.YoutubeUploadWindow__uploader_RunCompleted_UploadingCompleted);
             }
 
             Close();

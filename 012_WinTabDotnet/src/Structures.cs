@@ -97,4 +97,25 @@ namespace WinTabDotnet {
         AGGREGATE = 0x0002,       // 1 if Cursor sends x-y together. E.g. AppleTablet and GTCO
         INVERT = 0x0004,		    // 1 if cursor can indicate negative normal pressure (i.e. an "eraser" end".) E.g. Wacom
     }
+
+    /// <summary>
+    /// Packet fields, one bit each; pkChanged tells which of them changed since the last packet.
+    /// </summary>
+    [Flags]
+    public enum WTPKT : uint {
+        CONTEXT = 0x0001,
+        STATUS = 0x0002,
+        TIME = 0x0004,
+        CHANGED = 0x0008,
+        SERIAL_NUMBER = 0x0010,
+        CURSOR = 0x0020,
+        BUTTONS = 0x0040,
+        X = 0x0080,
+        Y = 0x0100,
+        Z = 0x0200,
+        NORMAL_PRESSURE = 0x0400,
+        TANGENT_PRESSURE = 0x0800,
+        ORIENTATION = 0x1000,
+        ROTATION = 0x2000,
+    }
 }
