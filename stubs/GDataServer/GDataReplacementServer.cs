@@ -116,16 +116,23 @@ namespace GDataServer
 				{
 					return;
 				}
-				using (var response = context.Response)
+				// Each request on its own thread, so an upload whose client gave up midway holds
+				// no other request.
+				ThreadPool.QueueUserWorkItem(state => Serve((HttpListenerContext)state), context);
+			}
+		}
+
+		private void Serve(HttpListenerContext context)
+		{
+			using (var response = context.Response)
+			{
+				try
 				{
-					try
-					{
-						Handle(context.Request, response);
-					}
-					catch (Exception ex)
-					{
-						Answer(response, 400, "text/plain", Encoding.UTF8.GetBytes(ex.Message));
-					}
+					Handle(context.Request, response);
+				}
+				catch (Exception ex)
+				{
+					Answer(response, 400, "text/plain", Encoding.UTF8.GetBytes(ex.Message));
 				}
 			}
 		}
