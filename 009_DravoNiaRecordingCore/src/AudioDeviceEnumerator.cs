@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using NAudio.CoreAudioApi;
 
 namespace DravoNia.Recording.Core
@@ -57,15 +59,19 @@ namespace DravoNia.Recording.Core
 		}
 	}
 
+	/// <summary>
+	/// The devices found by one enumeration. DeviceAt hands a device over to its taker, who
+	/// disposes it; Dispose releases the devices nobody took.
+	/// </summary>
 	public class AudioDeviceCollection : IDisposable
 	{
-		private readonly MMDeviceCollection _devices;
-		private readonly string _defaultId;
+		private readonly List<AudioDevice> _devices;
+		private readonly bool[] _taken;
 
 		internal AudioDeviceCollection(MMDeviceCollection devices, string defaultId)
 		{
-			_devices = devices;
-			_defaultId = defaultId;
+			_devices = devices.Select(device => new AudioDevice(device, device.ID == defaultId)).ToList();
+			_taken = new bool[_devices.Count];
 		}
 
 		public int Count
@@ -75,16 +81,17 @@ namespace DravoNia.Recording.Core
 
 		public AudioDevice DeviceAt(int index)
 		{
-			var device = _devices[index];
-			return new AudioDevice(device, device.ID == _defaultId);
+			_taken[index] = true;
+			return _devices[index];
 		}
 
-		/// <summary>
-		/// The collection holds no device of its own; each DeviceAt result is disposed by its
-		/// taker.
-		/// </summary>
 		public void Dispose()
 		{
+			for (var n = 0; n < _devices.Count; n++)
+			{
+				if (!_taken[n])
+					_devices[n].Dispose();
+			}
 			GC.SuppressFinalize(this);
 		}
 	}
