@@ -95,7 +95,7 @@ namespace DravoNia.Tests
 				Assert.True(firstEnded);
 				Assert.Equal(2, second.Result);
 				// The first run's completion is no longer delivered once it was replaced.
-				Assert.Empty(completions.Where(c => c.Result == 1));
+				Assert.DoesNotContain(completions, c => c.Result == 1);
 			}
 		}
 	}
@@ -155,8 +155,8 @@ namespace DravoNia.Tests
 			Assert.Null(q["x"]);
 			Assert.Null(q["a"]);
 			Assert.Equal(3, q.Count);
-			Assert.Equal(0, HttpQuerySplitter.Split("v=1", 3).Count);
-			Assert.Equal(0, HttpQuerySplitter.Split(null).Count);
+			Assert.Empty(HttpQuerySplitter.Split("v=1", 3));
+			Assert.Empty(HttpQuerySplitter.Split(null));
 		}
 
 		[Fact]
