@@ -28,7 +28,7 @@ namespace GDataServer
 		public string VideoId;
 	}
 
-	public class GDataReplacementServer : IDisposable, IWebRequestCreate
+	public class GDataReplacementServer : IDisposable
 	{
 		private static readonly object Sync = new object();
 		private static GDataReplacementServer _current;
@@ -86,16 +86,16 @@ namespace GDataServer
 		/// </summary>
 		public bool IsAvailable { get; set; } = true;
 
-		public WebRequest Create(Uri uri)
-		{
-			return WebRequest.CreateDefault(new Uri(string.Format("http://127.0.0.1:{0}{1}", _port, uri.PathAndQuery)));
-		}
-
+		/// <summary>
+		/// Sends a request for either GData host to the same path on the current server.
+		/// </summary>
 		private class Redirect : IWebRequestCreate
 		{
 			public WebRequest Create(Uri uri)
 			{
-				lock (Sync) return _current.Create(uri);
+				int port;
+				lock (Sync) port = _current._port;
+				return WebRequest.CreateDefault(new Uri(string.Format("http://127.0.0.1:{0}{1}", port, uri.PathAndQuery)));
 			}
 		}
 
