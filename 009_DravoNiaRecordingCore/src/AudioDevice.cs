@@ -42,7 +42,7 @@ namespace DravoNia.Recording.Core
 
 		public AudioVolume OpenVolume()
 		{
-			return new AudioVolume(_device.AudioEndpointVolume, _device.AudioMeterInformation);
+			return new AudioVolume(_device.AudioEndpointVolume, _device.AudioMeterInformation, RunOnetimePump());
 		}
 
 		/// <summary>
