@@ -53,9 +53,9 @@ namespace DravoNia.Recording.Facades
         {
             _log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
             _mode = mode;
-            // Promotion is possible only when the token is fully elevated.
+            // Promotion is possible only when the token is limited: an elevated relaunch can raise it.
             _canPromoting = Advapi32.GetTokenElevationType() ==
-                            Advapi32.TOKEN_ELEVATION_TYPE.TokenElevationTypeFull;
+                            Advapi32.TOKEN_ELEVATION_TYPE.TokenElevationTypeLimited;
             // Captured so process-exit callbacks, raised on another thread, are marshalled back to
             // the constructing thread.
             _dispacher = Dispatcher.CurrentDispatcher;
