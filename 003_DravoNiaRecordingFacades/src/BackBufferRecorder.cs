@@ -394,7 +394,8 @@ namespace DravoNia.Recording.Facades
 
 		/// <summary>
 		/// Each step is guarded separately so target state is always cleared even if stopping or
-		/// ending capture throws.
+		/// ending capture throws. Capture is ended on every architecture StartCaptureAsync started
+		/// it on, prepared or not; a target left to elevation was never attached.
 		/// </summary>
 		private void EndCapture()
 		{
@@ -409,11 +410,14 @@ namespace DravoNia.Recording.Facades
 
 			try
 			{
-				if (HasTarget)
+				if (HasTarget && !(_targetIdentity.SuperiorAuthorityRequired && _canPromoting))
 				{
-					var service = _captureServiceFactory.GetService(_targetIdentity.PreparedProcessorArchitecture);
+					foreach (var architecture in EnumerateEvalArchitectures(_targetIdentity.ProcessorArchitecture))
+					{
+						var service = _captureServiceFactory.GetService(architecture);
 
-					service.EndCapture();
+						service.EndCapture();
+					}
 				}
 			}
 			catch (Exception ex)
