@@ -111,8 +111,8 @@ namespace DravoNia.Recording.Facades
             {
                 if (_target == null)
                     return false;
-                // Reported true only when the target needs higher rights and this process holds
-                // them.
+                // Reported true only when the target needs higher rights and this process can get
+                // them by an elevated relaunch.
                 return _target.SuperiorAuthorityRequired && _canPromoting;
             }
         }
