@@ -127,9 +127,9 @@ namespace DravoNia.Recording.Applications
                         _selected = reference;
                     }
 
-                    // A default device replaces an earlier saved match. Without either, the first
-                    // device is kept.
-                    if (_selected == null || device.IsDefault)
+                    // A default device replaces an earlier pick, but never the saved match. Without
+                    // either, the first device is kept.
+                    if (_selected == null || (device.IsDefault && !string.Equals(Properties.Settings.Default.MicDeviceId, _selected.Id)))
                     {
                         _selected = reference;
                     }
