@@ -30,7 +30,7 @@ namespace DravoNia.Uploading {
                 }
                 // The ratio is clamped to 0..1 before it is scaled. For example, 512 of 1024 bytes
                 // gives 50.
-                return Math.Max(0, Math.Min(100, (double)SentBytes / TotalBytes)) * 100;
+                return Math.Max(0, Math.Min(1, (double)SentBytes / TotalBytes)) * 100;
             }
         }
 
