@@ -99,7 +99,7 @@ namespace DravoNia.Tests
 				Assert.True(u.IsPrivate);
 			});
 			Assert.Equal(100.0, progress.Last().CurrentProgress.ProgressPercentage);
-			Assert.Equal(1, progress.Last().UploadedCount);
+			Assert.Equal(2, progress.Last().UploadedCount);
 			Assert.Equal(2, progress.Last().TotalCount);
 			Assert.Contains(progress, p => p.UploadedCount == 0 && p.CurrentProgress.ProgressPercentage < 100);
 		}

@@ -80,6 +80,9 @@ namespace DravoNia.Uploading {
                 uploadedCount += 1;
             }
 
+            // A last report with every file finished, so the count and percentage reach the total.
+            reporter.Report(new YoutubeMultiUploadProgress(_files.Count, uploadedCount, null, new YoutubeUploadProgress(0, 0)));
+
             return NullResult.Null;
         }
 
