@@ -232,17 +232,19 @@ namespace DravoNia.Uploading {
                 // single type.
                 throw new YoutubeUploadFailedException("Upload File is not found.", ex);
             } catch (WebException ex) {
-                HttpWebResponse response = ex.Response as HttpWebResponse;
-                if(response != null) {
-                    if (response.StatusCode == HttpStatusCode.Forbidden) {
+                // The error response is closed as the exception leaves, so its connection is freed.
+                using (HttpWebResponse response = ex.Response as HttpWebResponse) {
+                    if(response != null) {
+                        if (response.StatusCode == HttpStatusCode.Forbidden) {
+                            throw new YoutubeUploadFailedException(
+                                "YouTube upload error.", ex);
+                        }
+
                         throw new YoutubeUploadFailedException(
                             "YouTube upload error.", ex);
+                    } else {
+                        throw new YoutubeUploadFailedException(ex.Message, ex);
                     }
-
-                    throw new YoutubeUploadFailedException(
-                        "YouTube upload error.", ex);
-                } else {
-                    throw new YoutubeUploadFailedException(ex.Message, ex);
                 }
             } catch (IOException ex) {
                 throw new YoutubeUploadFailedException(ex.Message, ex);
@@ -324,17 +326,19 @@ namespace DravoNia.Uploading {
                     return readBytes;
                 }
             } catch (WebException ex) {
-                HttpWebResponse response = ex.Response as HttpWebResponse;
-                if (response != null) {
-                    if (response.StatusCode == HttpStatusCode.Forbidden) {
+                // The error response is closed as the exception leaves, so its connection is freed.
+                using (HttpWebResponse response = ex.Response as HttpWebResponse) {
+                    if (response != null) {
+                        if (response.StatusCode == HttpStatusCode.Forbidden) {
+                            throw new YoutubeUploadFailedException(
+                                "YouTube upload error", ex);
+                        }
+
                         throw new YoutubeUploadFailedException(
                             "YouTube upload error", ex);
+                    } else {
+                        throw new YoutubeUploadFailedException(ex.Message, ex);
                     }
-
-                    throw new YoutubeUploadFailedException(
-                        "YouTube upload error", ex);
-                } else {
-                    throw new YoutubeUploadFailedException(ex.Message, ex);
                 }
             } catch (IOException ex) {
                 throw new YoutubeUploadFailedException(ex.Message, ex);
