@@ -183,9 +183,8 @@ namespace DravoNia.Recording.Clients {
     /// here is logged and swallowed, so Dispose never throws from this path.
     /// </summary>
     public void Shutdown() {
+      Process targetProcess = null;
       try {
-        Process targetProcess = null;
-
         using (var svc = BackBufferRecordingServiceProvider.GetService()) {
           var pid = svc.Service.GetProcessId();
           try {
@@ -208,11 +207,14 @@ namespace DravoNia.Recording.Clients {
           } catch (Exception ex) {
             _log.Error(ex);
           }
-
-          targetProcess.Dispose();
         }
       } catch (Exception ex) {
         _log.Error(ex);
+      } finally {
+        // Released even when the host drops the channel during the shutdown call or disposal.
+        if (targetProcess != null) {
+          targetProcess.Dispose();
+        }
       }
     }
 
