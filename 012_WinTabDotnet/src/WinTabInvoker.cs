@@ -63,7 +63,7 @@ namespace WinTabDotnet
                 return false;
 
             // A missing export yields a zero pointer. GetDelegateForFunctionPointer throws on
-            // zero, and the catch turns that into a false result.
+            // zero, and the catch frees the library and turns that into a false result.
             try {
                 IntPtr open = GetProcAddress(iLib, "WTOpenW");
                 IntPtr close = GetProcAddress(iLib, "WTClose");
@@ -82,6 +82,7 @@ namespace WinTabDotnet
                 WTConfig = (WTConfigDelegate)Marshal.GetDelegateForFunctionPointer(config, typeof(WTConfigDelegate));
             }
             catch (Exception) {
+                FreeLibrary(iLib);
                 return false;
             }
 
