@@ -224,7 +224,7 @@ namespace DravoNia.Recording.Core
 		/// Fixed resolution is turned on only when both width and height are positive, so a size of
 		/// zero in either dimension keeps the window's own size.
 		/// </summary>
-		public void StartRecorindg(RecordSettings settings)
+		public void StartRecording(RecordSettings settings)
 		{
 			var recSettings = new REC_SETTINGS
 			{

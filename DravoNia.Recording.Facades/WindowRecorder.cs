@@ -117,7 +117,7 @@ namespace DravoNia.Recording.Facades
                 // The W postfix marks files from this recorder in their name.
                 var recSettings = settings.AppendFileNamePostfix("W");
                 RecordingStatus = RecordingStatus.StartingWith(recSettings.FilePath);
-                _recorder.StartRecorindg(recSettings);
+                _recorder.StartRecording(recSettings);
                 RecordingStatus = RecordingStatus.StartedAt(DateTime.Now);
             }
             catch (Exception ex)
