@@ -349,7 +349,7 @@ namespace DravoNia.Recording.Facades
                         "WindowHandle={6}(0x{6:X8}), WindowThreadId={7}(0x{7:X8})",
                         _target.WindowText, _target.ProcessName, _target.ProcessorArchitecture,
                         _target.PreparedProcessorArchitecture, _target.ProcessId, _target.PreparedProcessId,
-                        ((IntPtr) _target.WindowHandle).ToInt64(), _target.WindowThreadId);
+                        _target.WindowHandle.ToInt64(), _target.WindowThreadId);
                     return true;
                 }
                 _log.Info("Failed to select target.");
@@ -438,7 +438,7 @@ namespace DravoNia.Recording.Facades
                 targetIdentity.WindowText, targetIdentity.ProcessName, targetIdentity.ProcessorArchitecture,
                 targetIdentity.PreparedProcessorArchitecture, targetIdentity.ProcessId,
                 targetIdentity.PreparedProcessId,
-                ((IntPtr) targetIdentity.WindowHandle).ToInt64(), targetIdentity.WindowThreadId);
+                targetIdentity.WindowHandle.ToInt64(), targetIdentity.WindowThreadId);
             var setTargetChanged = SetTargetInternal(targetIdentity);
             // SetTargetInternal's own reset already rolls back, so this is a no-op on that path.
             if (!setTargetChanged)
@@ -479,7 +479,7 @@ namespace DravoNia.Recording.Facades
                 targetIdentity.WindowText, targetIdentity.ProcessName, targetIdentity.ProcessorArchitecture,
                 targetIdentity.PreparedProcessorArchitecture, targetIdentity.ProcessId,
                 targetIdentity.PreparedProcessId,
-                ((IntPtr) targetIdentity.WindowHandle).ToInt64(), targetIdentity.WindowThreadId);
+                targetIdentity.WindowHandle.ToInt64(), targetIdentity.WindowThreadId);
             var setTargetChanged = SetTargetInternal(targetIdentity);
             if (resetTargetChanged || setTargetChanged)
                 TargetChanged(this, EventArgs.Empty);
