@@ -28,9 +28,8 @@ namespace DravoNia.Recording.Facades
             _recorder = new CoreBackBufferRecorder();
             _anyCpuService = new BackBufferRecordingService(hwnd, _recorder, offsetTableStore);
             // A proxy is only created when this process runs as x86; otherwise it stays null.
-            var shouldSupportsWindowsXp = ProcessProcessorArchitecture.Current ==
-                                          ProcessorArchitecture.X86;
-            if (shouldSupportsWindowsXp) _x86Service = new BackBufferRecordingServiceProxy();
+            if (ProcessProcessorArchitecture.Current == ProcessorArchitecture.X86)
+                _x86Service = new BackBufferRecordingServiceProxy();
         }
 
         #endregion
