@@ -9,10 +9,10 @@ namespace DravoNia.Recording.Facades
         /// </summary>
         public static RecorderMode PresetAt(int presetIndex)
         {
-            foreach (RecorderMode presetFps in Enum.GetValues(typeof(RecorderMode)))
+            foreach (RecorderMode mode in Enum.GetValues(typeof(RecorderMode)))
             {
-                if (((int) presetFps) == presetIndex)
-                    return presetFps;
+                if (((int) mode) == presetIndex)
+                    return mode;
             }
             return RecorderMode.GrabBackBuffer;
         }

@@ -30,10 +30,10 @@ namespace DravoNia.Recording.Facades
         /// </summary>
         public static ResolutionPreset PresetAt(int presetIndex)
         {
-            foreach (ResolutionPreset presetFps in Enum.GetValues(typeof(ResolutionPreset)))
+            foreach (ResolutionPreset preset in Enum.GetValues(typeof(ResolutionPreset)))
             {
-                if (((int) presetFps) == presetIndex)
-                    return presetFps;
+                if (((int) preset) == presetIndex)
+                    return preset;
             }
             return ResolutionPreset.Original;
         }
