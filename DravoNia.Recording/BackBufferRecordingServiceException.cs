@@ -6,12 +6,10 @@ namespace DravoNia.Recording {
 	public class BackBufferRecordingServiceException : Exception {
 		public BackBufferRecordingServiceException(String message)
 		: base(message) {
-			return;
 		}
 
 		public BackBufferRecordingServiceException(String message, Exception inner)
 		: base(message, inner) {
-			return;
 		}
 
 		/// <summary>
@@ -19,7 +17,6 @@ namespace DravoNia.Recording {
 		/// </summary>
 		protected BackBufferRecordingServiceException(SerializationInfo info, StreamingContext context)
 		: base(info, context) {
-			return;
 		}
 	}
 }
