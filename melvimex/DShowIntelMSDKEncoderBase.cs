@@ -57,10 +57,9 @@ namespace melvimex
 
 			private unsafe void ReleaseWriteFilter()
 			{
-				WriteFilter* tmp = this.writeFilter;
-				if (tmp != null)
+				WriteFilter* handle = this.writeFilter;
+				if (handle != null)
 				{
-					WriteFilter* handle = tmp;
 					// Destroy the filter before freeing its memory, so DestroyWriteFilter never
 					// works on released memory.
 					NativeMethods.DestroyWriteFilter(handle);
@@ -71,10 +70,9 @@ namespace melvimex
 
 			private unsafe void ReleaseWriteFilterOnFinalize()
 			{
-				WriteFilter* tmp = this.writeFilter;
-				if (tmp != null)
+				WriteFilter* handle = this.writeFilter;
+				if (handle != null)
 				{
-					WriteFilter* handle = tmp;
 					NativeMethods.DestroyWriteFilter(handle);
 					NativeMethods.FreeMemory(handle);
 					this.writeFilter = null;
@@ -87,10 +85,9 @@ namespace melvimex
 
 				if (disposing)
 				{
-					WriteFilter* tmp = this.writeFilter;
-					if (tmp != null)
+					WriteFilter* handle = this.writeFilter;
+					if (handle != null)
 					{
-						WriteFilter* handle = tmp;
 						NativeMethods.DestroyWriteFilter(handle);
 						NativeMethods.FreeMemory(handle);
 						// Clearing the pointer makes any later release a no-op, so repeated
