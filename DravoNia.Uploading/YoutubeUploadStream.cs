@@ -142,50 +142,39 @@ namespace DravoNia.Uploading {
         /// <returns>ユーチューブへアップロードするためのデータストリーム。</returns>
         public static YoutubeUploadStream Open(YoutubeProduct product, YoutubeAccount account, YoutubeMetadata metadata, string filePath) {
             try {
-                string boundaryKey;
-                string movieInfo;
-                string header;
-                byte[] headerBytes;
-                string footer;
-                byte[] footerBytes;
-                string requestUrl;
-                HttpWebRequest request;
-                IDetachable<FileStream> sourceStream;
-                IDetachable<Stream> requestStreamAttached;
-
                 // Detachable lets the file stream be handed to the returned object; if an
                 // exception is thrown first, disposing the wrapper closes it.
                 using (
-                    sourceStream =
+                    IDetachable<FileStream> sourceStream =
                         Detachable.Attach(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 ) {
 
                     // The boundary is taken from the tick count and is not checked against the
                     // body; content that contains it would break the multipart framing.
-                    boundaryKey = Environment.TickCount.ToString();
+                    string boundaryKey = Environment.TickCount.ToString();
                     string contentType = HttpUtils.GetContentTypeForFileName(filePath);
 
                     string boundaryHeader = "--" + boundaryKey + "\r\n";
-                    movieInfo = CreateMovieInfo(metadata);
+                    string movieInfo = CreateMovieInfo(metadata);
 
                     // The atom XML part comes first, then the headers of the video part; the file
                     // bytes follow as they are streamed.
-                    header = "";
+                    string header = "";
                     header += boundaryHeader;
                     header += "Content-Type: application/atom+xml; charset=UTF-8\r\n\r\n";
                     header += movieInfo;
                     header += "\r\n" + boundaryHeader;
                     header += "Content-Type: " + contentType + "\r\n" +
                         "Content-Transfer-Encoding: binary\r\n\r\n";
-                    headerBytes = Encoding.UTF8.GetBytes(header);
+                    byte[] headerBytes = Encoding.UTF8.GetBytes(header);
 
                     // The closing boundary must be the last thing written, after every file byte.
-                    footer = "\r\n--" + boundaryKey + "--";
-                    footerBytes = Encoding.UTF8.GetBytes(footer);
+                    string footer = "\r\n--" + boundaryKey + "--";
+                    byte[] footerBytes = Encoding.UTF8.GetBytes(footer);
 
-                    requestUrl =
+                    string requestUrl =
                         "https://uploads.gdata.youtube.com/feeds/api/users/default/uploads";
-                    request = (HttpWebRequest)HttpWebRequest.Create(requestUrl);
+                    HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(requestUrl);
                     request.Method = "POST";
                     request.ContentType =
                         "multipart/related; boundary=" + boundaryKey;
@@ -213,7 +202,7 @@ namespace DravoNia.Uploading {
 
                     // GetRequestStream opens the connection; an auth failure may surface here as a
                     // WebException.
-                    requestStreamAttached = Detachable.Attach(request.GetRequestStream());
+                    IDetachable<Stream> requestStreamAttached = Detachable.Attach(request.GetRequestStream());
                     using(requestStreamAttached) {
                         requestStreamAttached.Ref.Write(headerBytes, 0, headerBytes.Length);
                         // Both streams are detached into the returned object so the using blocks
