@@ -119,14 +119,14 @@ namespace DravoNia.Uploading {
 
             // Only the first match anywhere in the document is used, and an empty value is treated
             // as missing.
-            XmlAttribute subscriptionLocation =
+            XmlAttribute attribute =
                 xml.DocumentElement.SelectSingleNode(
                     string.Format("//{0}/@{1}", tagName, attrName),
                     nsManager) as XmlAttribute;
-            if (subscriptionLocation != null &&
-                !string.IsNullOrEmpty(subscriptionLocation.InnerText)) {
+            if (attribute != null &&
+                !string.IsNullOrEmpty(attribute.InnerText)) {
 
-                return subscriptionLocation.InnerText;
+                return attribute.InnerText;
             }
 
             return null;
