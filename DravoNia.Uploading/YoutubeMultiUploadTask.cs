@@ -64,7 +64,7 @@ namespace DravoNia.Uploading {
             // Files are uploaded one after another; an exception or cancellation stops the loop,
             // and the files already sent stay uploaded.
             foreach (string filePath in _files) {
-                YoutubeMultiUploadProgressReporter reporterM =
+                YoutubeMultiUploadProgressReporter fileReporter =
                     new YoutubeMultiUploadProgressReporter(
                         reporter,
                         _files.Count,
@@ -73,7 +73,7 @@ namespace DravoNia.Uploading {
 
                 YoutubeUploadTask uploadTask =
                     new YoutubeUploadTask(_product, _account, _metadata, filePath);
-                uploadTask.Run(reporterM, cancelToken);
+                uploadTask.Run(fileReporter, cancelToken);
 
                 // Incremented only after the whole file is sent, so uploadedCount is the number of
                 // finished files.
