@@ -153,13 +153,13 @@ namespace DravoNia.Uploading {
         /// <param name="words">置き換え対象の文字列。</param>
         /// <returns> " " に置き換えた文字列。</returns>
         private static string ConvertSpace(string words) {
-            string a = words;
+            string buf = words;
             foreach (int code in SPACECODES) {
                 // Each whitespace variant, including tab and the zero-width chars, becomes an
                 // ASCII space before validation.
-                a = a.Replace(char.ConvertFromUtf32(code), " ");
+                buf = buf.Replace(char.ConvertFromUtf32(code), " ");
             }
-            return a;
+            return buf;
         }
 
         /// <summary>
